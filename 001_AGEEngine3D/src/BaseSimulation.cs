@@ -50,7 +50,7 @@ namespace AGE_Engine3D
             get { return Keys; }
         }
 
-        public long FameRate;
+        public long FrameRate;
         public abstract void ProcessStep();
         public abstract void DrawGLScene();
         public abstract void UpdateInput();

@@ -71,6 +71,21 @@ namespace AGE_Engine3D
     }
 
     /// <summary>
+    /// A loaded mesh; it draws itself, as a SpatialBaseContainer's Geometry.
+    /// </summary>
+    public interface IMeshResource : IResource, AGE_Engine3D.RenderObjects.IRenderOpenGL
+    {
+    }
+
+    public interface ITextureResource : IResource
+    {
+    }
+
+    public interface ISoundResource : IResource
+    {
+    }
+
+    /// <summary>
     /// Timing record for one named profiling section; times are nested through parent and child
     /// counts.
     /// </summary>

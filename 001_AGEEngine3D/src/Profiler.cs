@@ -129,9 +129,8 @@ namespace AGE_Engine3D
                     
                     Samples[i].OpenProfiles--;
 
-                    // This scan has no bound on j, so it relies on an invalid slot existing after
-                    // the last used one.
-                    while (Samples[j].IsValid == true)
+                    // The scan stops at the first invalid slot or at the end of a full table.
+                    while ((j < NUM_PROFILE_SAMPLE) && (Samples[j].IsValid == true))
                     {
                         // Any sample still open counts as an enclosing parent. The one opened most
                         // recently, the latest StartTime, becomes the direct parent.
@@ -277,9 +276,10 @@ namespace AGE_Engine3D
             {
                 History[i].Name = Name;
                 History[i].IsValid = true;
-                // On first sight of a name, all three statistics start at that frame's value and
-                // NumCalc is left at its default.
+                // On first sight of a name, all three statistics start at that frame's value,
+                // which counts as the first frame of the running mean.
                 History[i].Ave = History[i].Min = History[i].MAx = percent;
+                History[i].NumCalc = 1;
             }
             else
             {

@@ -49,9 +49,18 @@ namespace AGE_Engine3D
          // loading is skipped until then.
          LoadFontOutLine("Verdana", 12, 0, 0, 0, 700, false, false, false);
       }
+      /// <summary>
+      /// Searches BasePath (ending with a separator), then its Meshes, Textures, Sounds and
+      /// Compiled folders, in place of the folders Initialize laid out.
+      /// </summary>
       public static void SetAssetPath(String BasePath)
       { 
-
+         ResourcePath.Clear();
+         ResourcePath.Add(BasePath);
+         ResourcePath.Add(BasePath + "Meshes\\");
+         ResourcePath.Add(BasePath + "Textures\\");
+         ResourcePath.Add(BasePath + "Sounds\\");
+         ResourcePath.Add(BasePath + "Compiled\\");
       }
       private static void CleanExistingResouses()
       {
@@ -105,9 +114,9 @@ namespace AGE_Engine3D
                   case ".OBJ":
                      {
                         NewMesh = MeshContainer.LoadObjFile(FullFileName);
-                        NewMesh.Initialize(); // Start This function
                         if (NewMesh != null)
                         {
+                           NewMesh.Initialize(); // Start This function
                            MeshResources.Add(NewMesh);
                            Success = true;
                         }

@@ -201,7 +201,7 @@ namespace Test2_MatrixTransforms
                     // The transform is reset before scaling so the scale is absolute rather than
                     // compounding each frame.
                     TheOffice.Reset_Default();
-                    TheOffice.NewScale(new AGE_Vector3Df(1.0f, 1.0f, OfficeZScale));
+                    TheOffice.NowScale(new AGE_Vector3Df(1.0f, 1.0f, OfficeZScale));
                 }
             }
 

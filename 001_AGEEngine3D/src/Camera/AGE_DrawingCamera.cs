@@ -246,10 +246,10 @@ namespace AGE_Engine3D.Camera
         {
             AGE_Vector3Df ScreenPosition = new AGE_Vector3Df();
 
-            // Maps pixels to normalized device coordinates in [-1,1]. The X axis is flipped here:
-            // pixel 0 maps to +1.
-            ScreenPosition.X = 1.0f - (2.0f * ScreenCoord.X) / (ScreenWidth - 1);
-            ScreenPosition.Y = (2.0f * ScreenCoord.Y) / (ScreenHeight - 1) - 1.0f;
+            // Maps pixels to normalized device coordinates in [-1,1]: pixel x = 0 is the left
+            // edge (-1) and pixel y = 0, counted down, the top edge (+1).
+            ScreenPosition.X = (2.0f * ScreenCoord.X) / (ScreenWidth - 1) - 1.0f;
+            ScreenPosition.Y = 1.0f - (2.0f * ScreenCoord.Y) / (ScreenHeight - 1);
             ScreenPosition.Z = ScreenCoord.Z;
 
             AGE_Matrix_44 InverseMatrix = HTotal.Inverse();

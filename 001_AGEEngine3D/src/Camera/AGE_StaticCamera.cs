@@ -1,8 +1,6 @@
-using AGE_Engine3D.Components.Graphics;
 using AGE_Engine3D.Math;
 using System;
 using Tao.OpenGl;
-using AGE_Engine3D.Components.PickEngine;
 
 namespace AGE_Engine3D.Camera
 {
@@ -94,6 +92,26 @@ namespace AGE_Engine3D.Camera
             // is.
             AGE_Vector3Df Up = new AGE_Vector3Df(0, 1, 0);
             HView = AGE_Matrix_44.HView(ref Location, ref Target, ref Up);
+        }
+
+        public void MouseClick(System.Drawing.Point MousePt, MouseButtonPressType PressedButton)
+        {
+        }
+
+        public void MouseDoulbeClick(System.Drawing.Point MousePt, MouseButtonPressType PressedButton)
+        {
+        }
+
+        public void MouseDown(System.Drawing.Point MousePt, MouseButtonPressType PressedButton)
+        {
+        }
+
+        public void MouseUp(System.Drawing.Point MousePt, MouseButtonPressType PressedButton)
+        {
+        }
+
+        public void MouseMove(System.Drawing.Point MousePt)
+        {
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ using AGE_Engine3D.Spatial;
 
 namespace AGE_Engine3D.Camera
 {
-    class AGE_WalkThroughCamera : ICamera
+    public class AGE_WalkThroughCamera : ICamera
     {
         #region Camera code
 
@@ -85,7 +85,12 @@ namespace AGE_Engine3D.Camera
 
         AGE_Vector3Df Location;
         AGE_Vector3Df Target;
-        List<CameraPath> CameraScripts = null;
+        List<CameraPath> CameraScripts = new List<CameraPath>();
+        AGE_Vector3Df Up;
+        AGE_Vector3Df StartLocation, StartTarget, EndLocation, EndTarget;
+        float MoveSeconds = 0, MoveElapsed = 0;
+        float PathSeconds = 0, PathElapsed = 0;
+        public CameraPath CurrentPath = null;
 	
 		public AGE_WalkThroughCamera(string Name, AGE_Vector3Df IntialPosition, AGE_Vector3Df TargetPosition, AGE_Vector3Df UpVector)
 		{
@@ -93,6 +98,7 @@ namespace AGE_Engine3D.Camera
 		    Location = IntialPosition;
             Target = TargetPosition;
             AGE_Vector3Df uVec = UpVector.UnitVector();
+            Up = uVec;
 
             _HView = AGE_Matrix_44.HView(ref Location,ref Target,ref uVec);
             _HProj = AGE_Matrix_44.Identity();
@@ -125,6 +131,141 @@ namespace AGE_Engine3D.Camera
                 CalculateOpenGLViewProjection();
     	    }
         }
+
+        /// <summary>
+        /// As Project, but orthographic: the half width is FarField x tan(Fov_x / 2), so the view
+        /// frames at the far plane what the same angle frames there in perspective.
+        /// </summary>
+        public void OrthoProject(float Fov_x, float aspect, float NearField, float FarField)
+        {
+            if (Fov_x > 0.0f && aspect > 0.0f && FarField > NearField && NearField > 0.0f)
+            {
+                RightPlane = FarField * (float)System.Math.Tan(0.5f * Fov_x * AGE_Functions.PI / 180.0f);
+                LeftPlane = -RightPlane;
+                TopPlane = RightPlane / aspect;
+                BottomPlane = -TopPlane;
+
+                NearPlane = NearField;
+                FarPlane = FarField;
+
+                IsOrtho = true;
+                CalculateOpenGLViewProjection();
+            }
+        }
+
+        #region Camera Moves and Paths
+
+        /// <summary>
+        /// Puts the camera at NewLocation at once, keeping its target.
+        /// </summary>
+        public void MoveCameraTo(AGE_Vector3Df NewLocation)
+        {
+            MoveCameraTo(NewLocation, Target);
+        }
+
+        public void MoveCameraTo(AGE_Vector3Df NewLocation, AGE_Vector3Df NewTarget)
+        {
+            StopMoving();
+            SetView(NewLocation, NewTarget);
+        }
+
+        /// <summary>
+        /// Moves location and target in a straight line to the new ones over Seconds, advanced by
+        /// Update.
+        /// </summary>
+        public void MoveCameraTo(AGE_Vector3Df NewLocation, AGE_Vector3Df NewTarget, float Seconds)
+        {
+            StopMoving();
+            StartLocation = Location;
+            StartTarget = Target;
+            EndLocation = NewLocation;
+            EndTarget = NewTarget;
+            MoveElapsed = 0;
+            MoveSeconds = Seconds;
+            if (Seconds <= 0) SetView(NewLocation, NewTarget);
+        }
+
+        /// <summary>
+        /// Advances a timed move, or else the current path.
+        /// </summary>
+        public void Update(float dTime)
+        {
+            if (MoveSeconds > 0)
+            {
+                MoveElapsed += dTime;
+                float t = MoveElapsed / MoveSeconds;
+                if (t >= 1.0f)
+                {
+                    t = 1.0f;
+                    MoveSeconds = 0;
+                }
+                SetView(StartLocation + (EndLocation - StartLocation) * t, StartTarget + (EndTarget - StartTarget) * t);
+            }
+            else if (CurrentPath != null && CurrentPath.IsActive)
+            {
+                PathElapsed += dTime;
+                float t = PathElapsed / PathSeconds;
+                if (t >= 1.0f) CurrentPath.IsActive = false;
+                SetView(CurrentPath.CamerLocations.GetLocationAsFunctionOf(t), CurrentPath.LookAtLocations.GetLocationAsFunctionOf(t));
+            }
+        }
+
+        /// <summary>
+        /// Reads a path file from the resource folders: one point a line, camera x y z then look-at
+        /// x y z. The path is named as the file.
+        /// </summary>
+        public bool LoadPath(string FileName)
+        {
+            foreach (string Folder in ResourceManager.ResourcePath)
+            {
+                if (!System.IO.File.Exists(Folder + FileName)) continue;
+
+                CameraPath NewPath = new CameraPath(FileName, "");
+                NewPath.CamerLocations = new AGE_Path(FileName + ":Camera");
+                NewPath.LookAtLocations = new AGE_Path(FileName + ":LookAt");
+                foreach (string Line in System.IO.File.ReadAllLines(Folder + FileName))
+                {
+                    string[] Values = Line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (Values.Length < 6) continue;
+                    float[] V = Array.ConvertAll(Values, s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture));
+                    NewPath.CamerLocations.AddPoint(new AGE_Vector3Df(V[0], V[1], V[2]));
+                    NewPath.LookAtLocations.AddPoint(new AGE_Vector3Df(V[3], V[4], V[5]));
+                }
+                CameraScripts.Add(NewPath);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Runs a loaded path over Seconds; it stays IsActive until its time is up.
+        /// </summary>
+        public void UsePath(string Name, float Seconds)
+        {
+            CameraPath Found = CameraScripts.Find(P => P.MyName == Name);
+            if (Found == null) return;
+            StopMoving();
+            CurrentPath = Found;
+            CurrentPath.IsActive = true;
+            PathSeconds = Seconds;
+            PathElapsed = 0;
+            SetView(CurrentPath.CamerLocations.GetLocationAsFunctionOf(0), CurrentPath.LookAtLocations.GetLocationAsFunctionOf(0));
+        }
+
+        void StopMoving()
+        {
+            MoveSeconds = 0;
+            if (CurrentPath != null) CurrentPath.IsActive = false;
+        }
+
+        void SetView(AGE_Vector3Df NewLocation, AGE_Vector3Df NewTarget)
+        {
+            Location = NewLocation;
+            Target = NewTarget;
+            HView = AGE_Matrix_44.HView(ref Location, ref Target, ref Up);
+        }
+
+        #endregion
 
 		public void ResetCamera()
         {
@@ -276,6 +417,7 @@ namespace AGE_Engine3D.Camera
         public AGE_Path LookAtLocations;
         public string MyName;
         public string MyDescription;
+        public bool IsActive = false;
         bool IsInit = false;
         public CameraPath(string Name, string Description)
         {

@@ -58,7 +58,7 @@ namespace AGE_Engine3D.Math
 			// Up × Dir forms the first column. Only that column is normalised here; Up and Dir are
 			// stored as passed.
 			AGE_Vector3Df Vec = AGE_Vector3Df.CrossProduct(ref V_Up , ref V_Dir);
-			Vec.UnitVector();	//normalise the vector;
+			Vec = Vec.UnitVector();	//normalise the vector;
 			
 			Mat.col[0][0] = Vec.X;
 			Mat.col[0][1] = Vec.Y;

@@ -1,4 +1,6 @@
 using System;
+using Vector3Df = AGE_Engine3D.Math.AGE_Vector3Df;
+using Matrix_44 = AGE_Engine3D.Math.AGE_Matrix_44;
 
 namespace AGE_Engine3D.Math
 {

@@ -1,5 +1,5 @@
 using Tao.OpenGl;
-using AGE_Engine3D.Mathematics;
+using AGE_Engine3D.Math;
 using AGE_Engine3D.Spatial;
 
 namespace AGE_Engine3D.Physics

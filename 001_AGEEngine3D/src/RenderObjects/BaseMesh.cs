@@ -86,11 +86,11 @@ namespace AGE_Engine3D.RenderObjects
                 {
                     result = new FaceIndices();
 
-                    // Splitting on '/' with empty entries removed means "1//3" yields two parts,
-                    // so a normal index would be read as a texture index.
-                    string[] sub1 = stringArray[1].Split(c2, StringSplitOptions.RemoveEmptyEntries);
-                    string[] sub2 = stringArray[2].Split(c2, StringSplitOptions.RemoveEmptyEntries);
-                    string[] sub3 = stringArray[3].Split(c2, StringSplitOptions.RemoveEmptyEntries);
+                    // Splitting on '/' keeps empty entries, so "1//3" yields three parts and its
+                    // empty middle slot means no texture index.
+                    string[] sub1 = stringArray[1].Split(c2);
+                    string[] sub2 = stringArray[2].Split(c2);
+                    string[] sub3 = stringArray[3].Split(c2);
 
                     // The element counts of the first vertex decide which index arrays are filled;
                     // if the second or third vertex has fewer parts, an IndexOutOfRangeException
@@ -98,7 +98,7 @@ namespace AGE_Engine3D.RenderObjects
                     if(sub1.Length >= 1)
                         result.iVertices = new int[3] { int.Parse(sub1[0]) - 1, int.Parse(sub2[0]) - 1, int.Parse(sub3[0]) - 1 };
 
-                    if (sub1.Length >= 2)
+                    if (sub1.Length >= 2 && sub1[1].Length > 0)
                         result.iTextures = new int[3] { int.Parse(sub1[1]) - 1, int.Parse(sub2[1]) - 1, int.Parse(sub3[1]) - 1 };
 
                     if (sub1.Length >= 3)

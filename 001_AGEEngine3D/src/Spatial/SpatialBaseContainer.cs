@@ -162,8 +162,8 @@ namespace AGE_Engine3D.Spatial
          if (Geometry != null)
             Geometry.RenderOpenGL();
          // Now Render His family
-         foreach (IRenderOpenGL node in Children)
-            node.RenderOpenGL();
+         foreach (ISpatialNode node in Children)
+            if (node.IsVisable) node.RenderOpenGL();
       }
       #endregion
    }
