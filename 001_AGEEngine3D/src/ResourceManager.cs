@@ -29,20 +29,11 @@ namespace AGE_Engine3D
          // releases the old ones.
          CleanExistingResouses();
          GC.Collect();
-         // Order matters: index 0 and index 5 are the base asset folders that the following
-         // entries are built from.
-         ResourcePath.Add(Application.StartupPath + "\\Assets\\");
-         ResourcePath.Add(ResourcePath[0]+"Meshes\\");
-         ResourcePath.Add(ResourcePath[0]+"Textures\\");
-         ResourcePath.Add(ResourcePath[0] + "Sounds\\");
-         ResourcePath.Add(ResourcePath[0] + "Compiled\\");
+         // Order matters: the Assets folder beside the program is searched first.
+         AddAssetFolders(Application.StartupPath + "\\Assets\\");
          // Second set of folders two levels above the startup folder.
          System.IO.DirectoryInfo Dinfo =System.IO.Directory.GetParent(Application.StartupPath).Parent;
-         ResourcePath.Add(Dinfo.FullName + "\\Assets\\");
-         ResourcePath.Add(ResourcePath[5] + "Meshes\\");
-         ResourcePath.Add(ResourcePath[5] + "Textures\\");
-         ResourcePath.Add(ResourcePath[5] + "Sounds\\");
-         ResourcePath.Add(ResourcePath[5] + "Compiled\\");
+         AddAssetFolders(Dinfo.FullName + "\\Assets\\");
 
          IsInitialized = true;
          // Builds a default Verdana font right after the initialized flag is set, since font
@@ -56,6 +47,10 @@ namespace AGE_Engine3D
       public static void SetAssetPath(String BasePath)
       { 
          ResourcePath.Clear();
+         AddAssetFolders(BasePath);
+      }
+      private static void AddAssetFolders(String BasePath)
+      {
          ResourcePath.Add(BasePath);
          ResourcePath.Add(BasePath + "Meshes\\");
          ResourcePath.Add(BasePath + "Textures\\");
