@@ -363,19 +363,19 @@ namespace AGE_Engine3D
                 SimulationApplication.MouseDoulbeClick(CurrentPosition, MouseButtonPressType.MIDDLEBUTTON);
         }
         /// <summary>
-        /// KeyValue is used as the array index directly, so KeyboardKeys must be longer than the
-        /// largest key code that can arrive.
+        /// KeyCode, the key without its modifier bits, is used as the array index directly, so
+        /// KeyboardKeys must be longer than the largest key code that can arrive.
         /// </summary>
         void OpenGLControl_KeyDown(object sender, KeyEventArgs e)
         {
             if (keys != null)
-                keys[e.KeyValue] = true;
+                keys[(int)e.KeyCode] = true;
         }
 
         void OpenGLControl_KeyUp(object sender, KeyEventArgs e)
         {
             if (keys != null)
-                keys[e.KeyValue] = false;
+                keys[(int)e.KeyCode] = false;
         }
 
         /// <summary>
@@ -796,16 +796,16 @@ namespace AGE_Engine3D
         }
 
         /// <summary>
-        /// As in the control, KeyValue indexes the key array directly.
+        /// As in the control, KeyCode indexes the key array directly.
         /// </summary>
         private void Form_KeyDown(object sender, KeyEventArgs e)
         {
-            keys[e.KeyValue] = true;
+            keys[(int)e.KeyCode] = true;
         }
 
         private void Form_KeyUp(object sender, KeyEventArgs e)
         {
-            keys[e.KeyValue] = false;
+            keys[(int)e.KeyCode] = false;
         }
         /// <summary>
         /// In fullscreen the whole form size is reported because there is no border; in windowed

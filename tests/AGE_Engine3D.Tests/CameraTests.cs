@@ -7,16 +7,16 @@ namespace AGE_Engine3D.Tests
     public class CameraTests
     {
         [Fact]
-        public void DrawingCameraMapsTheTopLeftPixelToTheViewsLeftAndTop()
+        public void DrawingCameraAwayFromTheOriginMapsTheCornerPixelsToTheViewsCorners()
         {
-            AGE_DrawingCamera Camera = new AGE_DrawingCamera("Drawing", new AGE_Vector3Df(0, 0, 0), new AGE_Vector3Df(100, 100, 50), new AGE_Vector3Df(40, 30, 50));
+            AGE_DrawingCamera Camera = new AGE_DrawingCamera("Drawing", new AGE_Vector3Df(30, -20, 10), new AGE_Vector3Df(200, 150, 50), new AGE_Vector3Df(40, 30, 50));
             Camera.ResizeWindow(400, 300);
             AGE_Vector3Df TopLeft = Camera.GetWorldCoordinates(new AGE_Vector3Df(0, 0, 0));
             AGE_Vector3Df BottomRight = Camera.GetWorldCoordinates(new AGE_Vector3Df(399, 299, 0));
-            Assert.Equal(-20f, TopLeft.X, 3);
-            Assert.Equal(15f, TopLeft.Y, 3);
-            Assert.Equal(20f, BottomRight.X, 3);
-            Assert.Equal(-15f, BottomRight.Y, 3);
+            Assert.Equal(10f, TopLeft.X, 3);
+            Assert.Equal(-5f, TopLeft.Y, 3);
+            Assert.Equal(50f, BottomRight.X, 3);
+            Assert.Equal(-35f, BottomRight.Y, 3);
         }
 
         /// <summary>

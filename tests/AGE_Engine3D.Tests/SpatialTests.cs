@@ -63,5 +63,17 @@ namespace AGE_Engine3D.Tests
             Node.Reset_Default();
             Assert.Equal(Stored, Node.LocalTransform.GetListValues());
         }
+
+        [Fact]
+        public void ResetDefaultOnANodeAlreadyDrawnKeepsItsTransform()
+        {
+            SpatialBaseContainer Node = new SpatialBaseContainer();
+            Node.NowMove(new AGE_Vector3Df(30, 0, 0));
+            Node.RenderOpenGL();
+            Node.Set_Current_HModel_To_Default();
+            Node.NowMove(new AGE_Vector3Df(0, 50, 0));
+            Node.Reset_Default();
+            Assert.Equal(new[] { 30f, 0f, 0f }, new[] { Node.LocalTransform.col[3][0], Node.LocalTransform.col[3][1], Node.LocalTransform.col[3][2] });
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using AGE_Engine3D.Camera;
 using AGE_Engine3D.Math;
@@ -37,21 +38,33 @@ namespace AGE_Engine3D.Tests
             return System.Math.Abs(A.X - X) < 0.01 && System.Math.Abs(A.Y - Y) < 0.01 && System.Math.Abs(A.Z - Z) < 0.01;
         }
 
+        /// <summary>
+        /// Shows the form with the simulation and waits until the scene is set up.
+        /// </summary>
+        static OpenGLControl Started(TestForm Form, AssetTransform Simulation)
+        {
+            Form.TheSimulation = Simulation;
+            Form.Show();
+            Simulation.IsActive = true;
+            Assert.True(Screen.Step(Form.openGLControl1, () => Simulation.IsInitialize, 5));
+            return Form.openGLControl1;
+        }
+
+        static int CupPixels(OpenGLControl View)
+        {
+            return Screen.Count(Screen.Pixels(View), (r, g, b) => b > r + 60);
+        }
+
         [Fact]
         public void SpacebarRunsEveryStateAndComesBackToStart()
         {
             using (TestForm Form = new TestForm())
             {
                 AssetTransform Simulation = new AssetTransform();
-                OpenGLControl View = Form.openGLControl1;
-                Form.TheSimulation = Simulation;
-                Form.Show();
-                Simulation.IsActive = true;
-                Assert.True(Screen.Step(View, () => Simulation.IsInitialize, 5));
+                OpenGLControl View = Started(Form, Simulation);
 
                 ISpatialNode Office = SceneGraph.WorldObjectList[0], Ceiling = SceneGraph.WorldObjectList[1], Table = SceneGraph.WorldObjectList[2];
                 AGE_WalkThroughCamera Camera = (AGE_WalkThroughCamera)SceneGraph.CurrentCamera;
-                Func<int> CupPixels = () => Screen.Count(Screen.Pixels(View), (r, g, b) => b > r + 60);
                 Action Space = () =>
                 {
                     Simulation.KeyboardKeys[(int)Keys.Space] = true;
@@ -59,11 +72,11 @@ namespace AGE_Engine3D.Tests
                 };
 
                 Assert.Equal(new[] { false, false, true }, new[] { Office.IsVisable, Ceiling.IsVisable, Table.IsVisable });
-                Assert.Equal(0, CupPixels());
+                Assert.Equal(0, CupPixels(View));
                 Assert.True(Near(Eye(Camera), 56.0f, 222.6852f, 6.0f));
 
                 Space(); // SHOW_CUPS
-                Assert.True(CupPixels() > 100);
+                Assert.True(CupPixels(View) > 100);
                 Space(); // MOVE_CAMERA_POS1
                 Assert.True(Near(Eye(Camera), 56.0f, 230.0f, 6.0f));
                 Space(); // SHOW_ORTHO
@@ -92,7 +105,26 @@ namespace AGE_Engine3D.Tests
                 Assert.False(Camera.CurrentPath.IsActive);
                 Assert.Equal(new[] { false, false, true }, new[] { Office.IsVisable, Ceiling.IsVisable, Table.IsVisable });
                 Assert.True(Near(Eye(Camera), 56.0f, 222.6852f, 6.0f));
-                Assert.Equal(0, CupPixels());
+                Assert.Equal(0, CupPixels(View));
+            }
+        }
+
+        [Fact]
+        public void ShiftSpaceThroughTheControlsKeyEventsStepsAndShiftAloneDoesNot()
+        {
+            using (TestForm Form = new TestForm())
+            {
+                AssetTransform Simulation = new AssetTransform();
+                OpenGLControl View = Started(Form, Simulation);
+                MethodInfo KeyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                KeyDown.Invoke(View, new object[] { new KeyEventArgs(Keys.ShiftKey | Keys.Shift) });
+                Screen.Step(View, () => false, 0.3);
+                Assert.Equal(0, CupPixels(View));
+
+                KeyDown.Invoke(View, new object[] { new KeyEventArgs(Keys.Space | Keys.Shift) });
+                Assert.True(Screen.Step(View, () => !Simulation.KeyboardKeys[(int)Keys.Space], 2));
+                Assert.True(CupPixels(View) > 100); // SHOW_CUPS
             }
         }
 

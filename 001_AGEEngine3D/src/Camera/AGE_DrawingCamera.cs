@@ -134,11 +134,12 @@ namespace AGE_Engine3D.Camera
             HView = AGE_Matrix_44.HView(ref Location, ref Target, ref UpVector);
 
             // Top and bottom are passed in top-then-bottom order, the same order
-            // CalculateOpenGLViewProjection uses.
-            HProj = AGE_Matrix_44.HOrtho((Location._X - 0.5f * CameraCubeWidth),
-                                                        (Location._X + 0.5f * CameraCubeWidth),
-                                                        (Location._Y + 0.5f * CameraCubeHieght),
-                                                        (Location._Y - 0.5f * CameraCubeHieght),
+            // CalculateOpenGLViewProjection uses. HView already moves Location to the origin, so
+            // the bounds are relative to it.
+            HProj = AGE_Matrix_44.HOrtho((-0.5f * CameraCubeWidth),
+                                                        (0.5f * CameraCubeWidth),
+                                                        (0.5f * CameraCubeHieght),
+                                                        (-0.5f * CameraCubeHieght),
                                                         0,
                                                         CameraCubeDepth);
         }
@@ -227,19 +228,20 @@ namespace AGE_Engine3D.Camera
             float Top = Location._Y + (ViewHeight / 2.0f);
 
             // This writes the backing field directly, so the stale flag is reset by hand on the
-            // next line.
-            _HProj = AGE_Matrix_44.HOrtho(Left, Right, Top, Bottom, 0, WorldCubeDepth);
+            // next line. HView already moves Location to the origin, so the bounds given here are
+            // relative to it; the grid corners below stay in world coordinates.
+            _HProj = AGE_Matrix_44.HOrtho(-(ViewWidth / 2.0f), ViewWidth / 2.0f, ViewHeight / 2.0f, -(ViewHeight / 2.0f), 0, WorldCubeDepth);
             Is_HTotal_Calced = false;
 
             UpLeftScreenCorner.X = Left;
             UpLeftScreenCorner.Y = Top;
-            // The grid is placed one unit in front of the far plane so it falls inside the depth
-            // range.
-            UpLeftScreenCorner.Z = -(WorldCubeDepth - 1);
+            // The grid is placed one unit in front of the far plane, as seen from the camera, so
+            // it falls inside the depth range.
+            UpLeftScreenCorner.Z = Location._Z - (WorldCubeDepth - 1);
 
             LowRightScreenCorner.X = Right;
             LowRightScreenCorner.Y = Bottom;
-            LowRightScreenCorner.Z = -(WorldCubeDepth - 1);
+            LowRightScreenCorner.Z = Location._Z - (WorldCubeDepth - 1);
         }
 
         public AGE_Vector3Df GetWorldCoordinates(AGE_Vector3Df ScreenCoord)

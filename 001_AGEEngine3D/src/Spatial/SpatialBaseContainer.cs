@@ -88,7 +88,8 @@ namespace AGE_Engine3D.Spatial
       public void Set_Current_HModel_To_Default()
       {
          // Sets the current Model Transform Absoulute 
-         ResetHModel = AGE_Matrix_44.FromMattrix44(ref TemparyHModel);
+         if (!IsHModelUpdated) UpdateHModel();
+         ResetHModel = AGE_Matrix_44.FromMattrix44(ref HModel);
       }
       /// <summary>
       /// Replaces HModel with the stored reset matrix and drops any pending operations.
