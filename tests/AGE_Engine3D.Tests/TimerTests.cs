@@ -20,7 +20,10 @@ namespace AGE_Engine3D.Tests
             Assert.InRange(Elapsed, 0.049, 10);
             Assert.InRange(Rate, 0, 20);
             Assert.Equal(Rate, DXTimer.lastFrameRate);
-            Assert.True(DXTimer.GetElapsedTime() < Elapsed);
+            // The next call counts from the previous one, not from the first: whatever pause comes
+            // before it, it fits in the total time less Elapsed.
+            double Next = DXTimer.GetElapsedTime();
+            Assert.True(Next <= DXTimer.GetTime() - Start - Elapsed);
         }
     }
 }
