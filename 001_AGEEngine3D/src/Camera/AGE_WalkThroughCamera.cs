@@ -111,13 +111,31 @@ namespace AGE_Engine3D.Camera
         /// </summary>
         public void Project(float Fov_x,float aspect,float NearField,float FarField)
 		{
+            SetPlanes(Fov_x, aspect, NearField, FarField, NearField, false);
+        }
+
+        /// <summary>
+        /// As Project, but orthographic: the half width is FarField x tan(Fov_x / 2), so the view
+        /// frames at the far plane what the same angle frames there in perspective.
+        /// </summary>
+        public void OrthoProject(float Fov_x, float aspect, float NearField, float FarField)
+        {
+            SetPlanes(Fov_x, aspect, NearField, FarField, FarField, true);
+        }
+
+        /// <summary>
+        /// The planes of both projections: half the horizontal angle gives the half width at
+        /// FrameDistance, the near plane for Project and the far plane for OrthoProject.
+        /// </summary>
+        void SetPlanes(float Fov_x,float aspect,float NearField,float FarField,float FrameDistance,bool Ortho)
+		{
 	       
             
             if(Fov_x > 0.0f && aspect > 0.0f && FarField > NearField && NearField > 0.0f)
     	    {
                 Fov_x = 0.5f * Fov_x * AGE_Functions.PI/180.0f;
                 
-                RightPlane = NearField * (float)System.Math.Tan(Fov_x);
+                RightPlane = FrameDistance * (float)System.Math.Tan(Fov_x);
                 LeftPlane = -RightPlane;
                 // Dividing by the aspect gives the half height; at aspect 2 with right 1, top is
                 // 0.5.
@@ -127,30 +145,9 @@ namespace AGE_Engine3D.Camera
                 NearPlane = NearField;
                 FarPlane = FarField;
                 
-                IsOrtho = false;
+                IsOrtho = Ortho;
                 CalculateOpenGLViewProjection();
     	    }
-        }
-
-        /// <summary>
-        /// As Project, but orthographic: the half width is FarField x tan(Fov_x / 2), so the view
-        /// frames at the far plane what the same angle frames there in perspective.
-        /// </summary>
-        public void OrthoProject(float Fov_x, float aspect, float NearField, float FarField)
-        {
-            if (Fov_x > 0.0f && aspect > 0.0f && FarField > NearField && NearField > 0.0f)
-            {
-                RightPlane = FarField * (float)System.Math.Tan(0.5f * Fov_x * AGE_Functions.PI / 180.0f);
-                LeftPlane = -RightPlane;
-                TopPlane = RightPlane / aspect;
-                BottomPlane = -TopPlane;
-
-                NearPlane = NearField;
-                FarPlane = FarField;
-
-                IsOrtho = true;
-                CalculateOpenGLViewProjection();
-            }
         }
 
         #region Camera Moves and Paths
