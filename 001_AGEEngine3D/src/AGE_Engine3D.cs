@@ -51,11 +51,11 @@ namespace AGE_Engine3D
                 {
                 }
 
-                // With no camera set, a static camera at (0, -25, 0) aimed at the origin with +Y
-                // as up is made once and kept for later frames.
+                // With no camera set, a static camera at (0, -25, 0) aimed at the origin with +Z
+                // as up (+Y is its view direction) is made once and kept for later frames.
                 if (CurrentCamera == null)
                 {
-                    CurrentCamera = new AGE_StaticCamera("Default", new AGE_Vector3Df(0, -25, 0), new AGE_Vector3Df(0, 0, 0), new AGE_Vector3Df(0, 1, 0));
+                    CurrentCamera = new AGE_StaticCamera("Default", new AGE_Vector3Df(0, -25, 0), new AGE_Vector3Df(0, 0, 0), new AGE_Vector3Df(0, 0, 1));
                 }
 
 
@@ -422,9 +422,6 @@ namespace AGE_Engine3D
 
         public OpenGLViewWindow()
         {
-            // The class styles ask for a full redraw on resize and for a private DC, which the GL
-            // context needs so it keeps a stable device context.
-            this.CreateParams.ClassStyle |= Win32.CS_HREDRAW | Win32.CS_VREDRAW | Win32.CS_OWNDC;
             this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             this.SetStyle(ControlStyles.DoubleBuffer, true);
             this.SetStyle(ControlStyles.Opaque, true);
@@ -455,18 +452,32 @@ namespace AGE_Engine3D
         }
 
         /// <summary>
-        /// Title, Height, Width, Depth are passed to CreateGLWindow in that order, but its
-        /// parameters are title, width, height, bits, so Height is used as the width and Width as
-        /// the height. NewSimApp must not be null.
+        /// CreateParams hands out a new copy on each read, so the class styles are added to the
+        /// copy that the handle is created from. They ask for a full redraw on resize and for a
+        /// private DC, which the GL context needs so it keeps a stable device context.
         /// </summary>
-        public static void Run(string Title, int Height, int Width, int Depth, bool IsFullScreeen, BaseSimulation NewSimApp)
+        protected override CreateParams CreateParams
+        {
+            get
+            {
+                CreateParams Params = base.CreateParams;
+                Params.ClassStyle |= Win32.CS_HREDRAW | Win32.CS_VREDRAW | Win32.CS_OWNDC;
+                return Params;
+            }
+        }
+
+        /// <summary>
+        /// Title, Width, Height, Depth are passed to CreateGLWindow in that order, as its title,
+        /// width, height and bits. NewSimApp must not be null.
+        /// </summary>
+        public static void Run(string Title, int Width, int Height, int Depth, bool IsFullScreeen, BaseSimulation NewSimApp)
         {
             fullscreen = IsFullScreeen;
             SimulationApplication = NewSimApp;
             SimulationApplication.IsOpenGL = true;
             keys = SimulationApplication.KeyboardKeys;
 
-            if (!CreateGLWindow(Title, Height, Width, Depth, fullscreen))
+            if (!CreateGLWindow(Title, Width, Height, Depth, fullscreen))
             {
                 return;
             }
@@ -494,7 +505,7 @@ namespace AGE_Engine3D
                         KillGLWindow();								// Kill Our Current Window
                         fullscreen = !fullscreen;				// Toggle Fullscreen / Windowed Mode
                         // Recreate Our OpenGL Window
-                        if (!CreateGLWindow(Title, Height, Width, Depth, fullscreen))
+                        if (!CreateGLWindow(Title, Width, Height, Depth, fullscreen))
                         {
                             // Exit
                             return;

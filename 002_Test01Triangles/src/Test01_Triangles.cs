@@ -37,6 +37,11 @@ namespace Test01_Triangles
 				{
 					components.Dispose();
 				}
+				// The render timer fires on its own thread, so it is stopped with the form.
+				if (RenderTimer != null)
+				{
+					RenderTimer.Dispose();
+				}
 			}
 			base.Dispose( disposing );
 		}
@@ -180,9 +185,10 @@ namespace Test01_Triangles
 					System.Console.WriteLine(DXTimer.lastFrameRate);
 				}
 			}
-			// The frame-rate timer is advanced on every step, including inactive or non-OpenGL
-			// steps, so the next measured interval does not include idle time.
-			DXTimer.CalculateFrameRate();
+			// The frame-rate timer is advanced once on every step: above on a drawn step, here on
+			// inactive or non-OpenGL steps, so the next measured interval does not include idle time.
+			if (!(Active && IsInitialize && OpenGLFlag))
+				DXTimer.CalculateFrameRate();
 		}
 		
 		public override void InitializeSimulation()

@@ -188,7 +188,7 @@ namespace Tao.Platform.Windows
 
         static int NextHandle = 1;
         static readonly Dictionary<IntPtr, Font> Fonts = new Dictionary<IntPtr, Font>();
-        static readonly Dictionary<IntPtr, Font> Selected = new Dictionary<IntPtr, Font>();
+        static readonly Dictionary<IntPtr, IntPtr> Selected = new Dictionary<IntPtr, IntPtr>();
 
         /// <summary>
         /// Keeps a System.Drawing font of that face (sized 100 pixels to the em); a missing face
@@ -204,10 +204,15 @@ namespace Tao.Platform.Windows
             return Handle;
         }
 
+        /// <summary>
+        /// Returns the font selected before (zero for none), so it can be selected back.
+        /// </summary>
         public static IntPtr SelectObject(IntPtr hdc, IntPtr obj)
         {
-            Selected[hdc] = Fonts[obj];
-            return IntPtr.Zero;
+            IntPtr Old;
+            Selected.TryGetValue(hdc, out Old);
+            Selected[hdc] = obj;
+            return Old;
         }
 
         public static bool DeleteObject(IntPtr obj)
@@ -217,8 +222,10 @@ namespace Tao.Platform.Windows
 
         internal static Font SelectedFont(IntPtr hdc)
         {
+            IntPtr Handle;
             Font Current;
-            Selected.TryGetValue(hdc, out Current);
+            Selected.TryGetValue(hdc, out Handle);
+            Fonts.TryGetValue(Handle, out Current);
             return Current;
         }
     }

@@ -19,6 +19,26 @@ namespace AGE_Engine3D.Tests
             Assert.Equal(-35f, BottomRight.Y, 3);
         }
 
+        [Fact]
+        public void AFrameWithNoCameraMakesADefaultOneThatSeesTheOriginUpright()
+        {
+            SceneGraph.CurrentCamera = null;
+            SceneGraph.RenderScence();
+            AGE_Vector3Df Up = SceneGraph.CurrentCamera.HView * new AGE_Vector3Df(0, 0, 1);
+            SceneGraph.CurrentCamera = null;
+            Assert.Equal(0f, Up.X, 4);
+            Assert.Equal(1f, Up.Y, 4);
+            Assert.Equal(-25f, Up.Z, 4);
+        }
+
+        [Fact]
+        public void DrawingCameraInAMinimizedWindowKeepsAFiniteView()
+        {
+            AGE_DrawingCamera Camera = new AGE_DrawingCamera("Drawing", new AGE_Vector3Df(0, 0, 0), new AGE_Vector3Df(200, 150, 50), new AGE_Vector3Df(40, 30, 50));
+            Camera.ResizeWindow(0, 0);
+            Assert.DoesNotContain(Camera.HTotal.GetListValues(), V => float.IsNaN(V) || float.IsInfinity(V));
+        }
+
         /// <summary>
         /// Largest |x| or |y| of the world box corners on screen, in normalised device coordinates.
         /// </summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using System.Windows.Forms;
 using AGE_Engine3D.RenderObjects;
 using AGE_Engine3D.Text;
@@ -25,6 +27,33 @@ namespace AGE_Engine3D.Tests
             Assert.Equal(new[] { "Red" }, Mesh.Meshes[0].MaterialNames);
 
             Assert.False(ResourceManager.LoadMeshResouse("Broken.obj"));
+        }
+
+        [Fact]
+        public void AnObjWithoutObjectLinesLoadsItsDecimalsUnderACommaLocale()
+        {
+            ResourceManager.SetAssetPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data/"));
+            CultureInfo Was = CultureInfo.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try { Assert.True(ResourceManager.LoadMeshResouse("Plain.obj")); }
+            finally { Thread.CurrentThread.CurrentCulture = Was; }
+            MeshContainer Mesh = (MeshContainer)ResourceManager.GetMeshObject("Plain.obj");
+
+            Assert.Equal(0.5f, Mesh.PositionList[1].X);
+            Assert.Equal(0.5f, Mesh.Materials[0].DiffuseColor.Green);
+            Assert.Equal(new[] { 0, 1, 2 }, Mesh.Meshes[0].Faces[0].iVertices);
+            Assert.Equal(new[] { "Red" }, Mesh.Meshes[0].MaterialNames);
+        }
+
+        [Fact]
+        public void ColourChannelsSetOnACopyShowInBothItsArraysAndNotInTheOriginal()
+        {
+            AGE_Color4f Original = new AGE_Color4f(1, 0, 0, 1);
+            AGE_Color4f Copy = Original;
+            Copy.Red = 0.5f;
+            Assert.Equal(new[] { 0.5f, 0, 0, 1 }, Copy.ToArray4f());
+            Assert.Equal(new[] { 127, 0, 0, 255 }, Copy.ToArray4i());
+            Assert.Equal(new[] { 1f, 0, 0, 1 }, Original.ToArray4f());
         }
 
         [Fact]

@@ -48,6 +48,11 @@ namespace AGE_Engine3D.Tests
             Child.IsVisable = false;
             Parent.RenderOpenGL();
             Assert.Equal(1, Shape.Drawn);
+
+            SpatialBaseContainer Late = new SpatialBaseContainer();
+            Parent.AddChildren(Late);
+            Parent.RenderOpenGL();
+            Assert.Equal(Child.WorldTransform.GetListValues(), Late.WorldTransform.GetListValues());
         }
 
         [Fact]

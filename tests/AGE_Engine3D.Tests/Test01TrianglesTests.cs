@@ -31,6 +31,9 @@ namespace AGE_Engine3D.Tests
                 Assert.True(Screen.Count(First, (r, g, b) => r > 60 && g > 60 && b < 200) > 50);
                 Assert.NotEqual(Before, Root.LocalTransform.GetListValues());
                 Assert.NotEqual(First, Later);
+                // A drawn step advances the frame-rate timer once, so the rate it keeps is the one
+                // the simulation took.
+                Assert.Equal(Simulation.FrameRate, Microsoft.Samples.DirectX.UtilityToolkit.DXTimer.lastFrameRate);
             }
         }
     }

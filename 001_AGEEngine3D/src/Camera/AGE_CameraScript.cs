@@ -98,7 +98,7 @@ namespace AGE_Engine3D.Camera
         }
         // This gets the next Location for the camer along it patha Camera and Target
 
-        public void GetCameraAndTargetPosition(float CurrentTime, out AGE_Vector3Df NextCameraLocation, AGE_Vector3Df NextTargetLocation, bool loop)
+        public void GetCameraAndTargetPosition(float CurrentTime, out AGE_Vector3Df NextCameraLocation, out AGE_Vector3Df NextTargetLocation, bool loop)
         {
 
             if (IsComplete && loop)
@@ -113,13 +113,12 @@ namespace AGE_Engine3D.Camera
                 IsStarted = true;
             }
 
-            // Progress is elapsed time over duration: 0 at start, 1 at the end, and above 1 once
-            // time runs past the end.
+            // Progress is elapsed time over duration: 0 at start and 1 at the end, where the
+            // script is complete, so a looping script starts again on the next call.
             float value = (CurrentTime - StartTime) *InvDuration ;
+            if (value >= 1.0f) IsComplete = true;
 
             NextCameraLocation = CameraPath.GetLocationAsFunctionOf(value);
-            // NextTargetLocation is not an out parameter, so this only changes the local copy and
-            // the caller never sees the target position.
             NextTargetLocation = TargetPath.GetLocationAsFunctionOf(value);
 
 

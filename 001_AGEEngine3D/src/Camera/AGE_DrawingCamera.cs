@@ -198,10 +198,12 @@ namespace AGE_Engine3D.Camera
 
         public void CalculateOpenGLViewProjection()
         {
-            // A zero height would divide by zero in the aspect, for example from a minimized
-            // window.
+            // A zero height would divide by zero in the aspect, and a zero width by the aspect
+            // below, for example from a minimized window.
             if (ScreenHeight <= 0)
                 ScreenHeight = 1;
+            if (ScreenWidth <= 0)
+                ScreenWidth = 1;
 
             ScreenAspect = ScreenWidth / ScreenHeight;
             float BaseAspectRatio = CameraCubeWidth / CameraCubeHieght;

@@ -144,7 +144,9 @@ namespace AGE_Engine3D.Camera
             // calc the aspect ratio
 
             if (ScreenHeight <= 0) ScreenHeight = 1;
-            // Height is clamped to 1 above so a minimized window cannot divide by zero.
+            if (ScreenWidth <= 0) ScreenWidth = 1;
+            // Height and width are clamped to 1 above so a minimized window, or one not sized
+            // yet, cannot divide by zero here or by a zero aspect below.
             ScreenAspect = (float)ScreenWidth / (float)ScreenHeight;
 
 
@@ -213,8 +215,8 @@ namespace AGE_Engine3D.Camera
             Gl.glGetDoublev(Gl.GL_PROJECTION_MATRIX, ProjMatrix);
 
             // Window coordinates count Y down from the top while OpenGL counts up from the bottom,
-            // so Y is flipped against the viewport height (Viewport[3]).
-            ScreenCoord.Y = Viewport[3] - ScreenCoord.Y;
+            // so Y is flipped against the last row of the viewport (Viewport[3] - 1).
+            ScreenCoord.Y = Viewport[3] - 1 - ScreenCoord.Y;
 
             float[] depth = new float[1];
             // Needs a current GL context with a depth buffer. The depth read here (0 to 1) puts

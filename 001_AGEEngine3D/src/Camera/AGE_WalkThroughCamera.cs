@@ -324,8 +324,10 @@ namespace AGE_Engine3D.Camera
         /// </summary>
         public void CalculateOpenGLViewProjection()
         {
-            // A zero height, as from a minimized window, is forced to 1 to avoid dividing by zero.
+            // A zero height or width, as from a minimized window, is forced to 1 to avoid dividing
+            // by zero, here or by a zero aspect below.
             if (ScreenHeight <= 0) ScreenHeight = 1;
+            if (ScreenWidth <= 0) ScreenWidth = 1;
 
             ScreenAspect = ScreenWidth / ScreenHeight;
             WorldCubeWidth = RightPlane - LeftPlane;
@@ -383,9 +385,9 @@ namespace AGE_Engine3D.Camera
             Gl.glGetDoublev(Gl.GL_MODELVIEW_MATRIX, mymodelMatrix);
             Gl.glGetDoublev(Gl.GL_PROJECTION_MATRIX, myprojMatrix);
 
-            // Window Y grows downward but OpenGL viewport Y grows upward, so Y is flipped using
-            // the viewport height.
-            ScreenCoord.Y = myviewport[3] - ScreenCoord.Y;
+            // Window Y grows downward but OpenGL viewport Y grows upward, so Y is flipped against
+            // the last row of the viewport.
+            ScreenCoord.Y = myviewport[3] - 1 - ScreenCoord.Y;
 
             float[] zArray = new float[1];
 

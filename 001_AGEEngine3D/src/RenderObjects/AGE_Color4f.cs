@@ -15,8 +15,9 @@ namespace AGE_Engine3D.RenderObjects
         public int[] Vrgba_i;
 
         /// <summary>
-        /// The array is built only when null, as in a default-constructed value. Later calls return
-        /// that same array, and struct copies share the reference.
+        /// The array is built only when null, as in a default-constructed value or after a channel
+        /// was set. Later calls return that same array, and struct copies share the reference
+        /// until one of them sets a channel.
         /// </summary>
         public float[] ToArray4f()
         {
@@ -54,13 +55,14 @@ namespace AGE_Engine3D.RenderObjects
             }
             set
             {
-                // Clamps to 0..1, so 1.3 stores 1 and -0.2 stores 0. The float array is then
-                // written in place.
+                // Clamps to 0..1, so 1.3 stores 1 and -0.2 stores 0. Both arrays are then
+                // dropped, to be rebuilt from the channels, so a copy sharing them is not changed.
                 float aux = value;
                 if (aux > 1f) aux = 1f;
                 if (aux < 0f) aux = 0f;
                 red = aux;
-                ToArray4f()[0] = red;
+                Vrgba = null;
+                Vrgba_i = null;
             }
         }
 
@@ -76,7 +78,8 @@ namespace AGE_Engine3D.RenderObjects
                 if (aux > 1f) aux = 1f;
                 if (aux < 0f) aux = 0f;
                 green = aux;
-                ToArray4f()[1] = green;
+                Vrgba = null;
+                Vrgba_i = null;
             }
         }
 
@@ -92,7 +95,8 @@ namespace AGE_Engine3D.RenderObjects
                 if (aux > 1f) aux = 1f;
                 if (aux < 0f) aux = 0f;
                 blue = aux;
-                ToArray4f()[2] = blue;
+                Vrgba = null;
+                Vrgba_i = null;
             }
         }
 
@@ -108,7 +112,8 @@ namespace AGE_Engine3D.RenderObjects
                 if (aux > 1f) aux = 1f;
                 if (aux < 0f) aux = 0f;
                 alpha = aux;
-                ToArray4f()[3] = alpha;
+                Vrgba = null;
+                Vrgba_i = null;
             }
         }
 

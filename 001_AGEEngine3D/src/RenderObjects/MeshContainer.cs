@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 using Tao.OpenGl;
 
@@ -176,11 +177,11 @@ namespace AGE_Engine3D.RenderObjects
                                 case "V":
                                     if (Line.Length >= 4)
                                     {
-                                        // float.Parse uses the current culture, so a locale with
-                                        // comma decimals can misread OBJ numbers.
-                                        float x = float.Parse(Line[1]);
-                                        float y = float.Parse(Line[2]);
-                                        float z = float.Parse(Line[3]);
+                                        // Numbers are read with the invariant culture, as OBJ files
+                                        // write them with a decimal point whatever the locale.
+                                        float x = float.Parse(Line[1], CultureInfo.InvariantCulture);
+                                        float y = float.Parse(Line[2], CultureInfo.InvariantCulture);
+                                        float z = float.Parse(Line[3], CultureInfo.InvariantCulture);
 
                                         Ret.PositionList.Add(new AGE_Vector3Df(x, y, z));
                                     }
@@ -194,8 +195,8 @@ namespace AGE_Engine3D.RenderObjects
 
                                     if (Line.Length >= 3)
                                     {
-                                        float x = float.Parse(Line[1]);
-                                        float y = float.Parse(Line[2]);
+                                        float x = float.Parse(Line[1], CultureInfo.InvariantCulture);
+                                        float y = float.Parse(Line[2], CultureInfo.InvariantCulture);
 
                                         Ret.TextureList.Add(new AGE_TextureCoordinate2f(x, y));
                                     }
@@ -208,9 +209,9 @@ namespace AGE_Engine3D.RenderObjects
 
                                     if (Line.Length >= 4)
                                     {
-                                        float x = float.Parse(Line[1]);
-                                        float y = float.Parse(Line[2]);
-                                        float z = float.Parse(Line[3]);
+                                        float x = float.Parse(Line[1], CultureInfo.InvariantCulture);
+                                        float y = float.Parse(Line[2], CultureInfo.InvariantCulture);
+                                        float z = float.Parse(Line[3], CultureInfo.InvariantCulture);
 
                                         AGE_Vector3Df TempNorm = new AGE_Vector3Df(x, y, z);
 
@@ -254,7 +255,8 @@ namespace AGE_Engine3D.RenderObjects
 
                                     currentmesh = new BaseMesh(ref Ret.PositionList, ref Ret.NormalList, ref Ret.TextureList);
 
-                                    currentmesh.Name = Line[1];
+                                    if (Line.Length > 1)
+                                        currentmesh.Name = Line[1];
                                     break;
 
                                 // Smoothing
@@ -264,12 +266,13 @@ namespace AGE_Engine3D.RenderObjects
                                 //Faces
                                 case "F":
                                     // Face lines are parsed from the full raw text, not the split
-                                    // tokens. A face before any "o" line meets a null currentmesh,
-                                    // and the catch then returns null.
+                                    // tokens. A face before any "o" line starts an unnamed mesh.
                                     FaceIndices TempFace;
                                     
                                     if (FaceIndices.ParseObjLine(temp,out TempFace))
                                     {
+                                        if (currentmesh == null)
+                                            currentmesh = new BaseMesh(ref Ret.PositionList, ref Ret.NormalList, ref Ret.TextureList);
                                         currentmesh.Faces.Add(TempFace);
                                     }
 
@@ -277,9 +280,11 @@ namespace AGE_Engine3D.RenderObjects
 
                                 case "USEMTL":
 
-                                    // usemtl before any object is ignored.
-                                    if (currentmesh != null)
-                                        currentmesh.MaterialNames.Add(Line[1]);
+                                    // usemtl before any object starts an unnamed mesh, as a face
+                                    // does.
+                                    if (currentmesh == null)
+                                        currentmesh = new BaseMesh(ref Ret.PositionList, ref Ret.NormalList, ref Ret.TextureList);
+                                    currentmesh.MaterialNames.Add(Line[1]);
 
                                     break;
 
@@ -406,7 +411,7 @@ namespace AGE_Engine3D.RenderObjects
                                 case "NS":
 
                                     if (TempMat != null)
-                                        TempMat.Shininess = float.Parse(Line[1]);
+                                        TempMat.Shininess = float.Parse(Line[1], CultureInfo.InvariantCulture);
 
                                     break;
 
@@ -414,9 +419,9 @@ namespace AGE_Engine3D.RenderObjects
 
                                     if (TempMat != null)
                                     {
-                                        TempMat.AmbientColor.Red = float.Parse(Line[1]);
-                                        TempMat.AmbientColor.Green = float.Parse(Line[2]);
-                                        TempMat.AmbientColor.Blue = float.Parse(Line[3]);
+                                        TempMat.AmbientColor.Red = float.Parse(Line[1], CultureInfo.InvariantCulture);
+                                        TempMat.AmbientColor.Green = float.Parse(Line[2], CultureInfo.InvariantCulture);
+                                        TempMat.AmbientColor.Blue = float.Parse(Line[3], CultureInfo.InvariantCulture);
                                     }
 
                                     break;
@@ -425,9 +430,9 @@ namespace AGE_Engine3D.RenderObjects
 
                                     if (TempMat != null)
                                     {
-                                        TempMat.DiffuseColor.Red = float.Parse(Line[1]);
-                                        TempMat.DiffuseColor.Green = float.Parse(Line[2]);
-                                        TempMat.DiffuseColor.Blue = float.Parse(Line[3]);
+                                        TempMat.DiffuseColor.Red = float.Parse(Line[1], CultureInfo.InvariantCulture);
+                                        TempMat.DiffuseColor.Green = float.Parse(Line[2], CultureInfo.InvariantCulture);
+                                        TempMat.DiffuseColor.Blue = float.Parse(Line[3], CultureInfo.InvariantCulture);
                                     }
 
                                     break;
@@ -436,9 +441,9 @@ namespace AGE_Engine3D.RenderObjects
 
                                     if (TempMat != null)
                                     {
-                                        TempMat.SpecularColor.Red = float.Parse(Line[1]);
-                                        TempMat.SpecularColor.Green = float.Parse(Line[2]);
-                                        TempMat.SpecularColor.Blue = float.Parse(Line[3]);
+                                        TempMat.SpecularColor.Red = float.Parse(Line[1], CultureInfo.InvariantCulture);
+                                        TempMat.SpecularColor.Green = float.Parse(Line[2], CultureInfo.InvariantCulture);
+                                        TempMat.SpecularColor.Blue = float.Parse(Line[3], CultureInfo.InvariantCulture);
                                     }
 
                                     break;
@@ -460,14 +465,15 @@ namespace AGE_Engine3D.RenderObjects
                         }
                     }
 
-                    // Any parse error is swallowed, and the list built so far is returned with the
-                    // material being parsed left out.
+                    // On a parse error the message is printed, and the list built so far is
+                    // returned with the material being parsed left out.
                     if (TempMat != null)
                         Ret.Add(TempMat);
                 }
             }
             catch (Exception e)
             {
+                Console.WriteLine(e.Message);
             }
 
             return Ret;

@@ -144,6 +144,8 @@ namespace AGE_Engine3D.Spatial
       {
          // Adds a Cihld to this Node (IS HIS FAMILY...)
          Children.Add(NewKid);
+         // The total matrix is marked stale so the next render hands the new child its world.
+         IsHTotalUpdated = false;
       }
 
       /// <summary>

@@ -53,6 +53,7 @@ namespace AGE_Engine3D.Text
             bool ValuetoReturn = false;
             _FontName = FontTypeName;
             IntPtr hFont = IntPtr.Zero;
+            IntPtr hOldFont = IntPtr.Zero;
             // Reserves a block of 256 consecutive list ids; character code c is drawn by list
             // FontBasePtr + c, and gmf[c] holds its metrics.
             FontBasePtr = Gl.glGenLists(256);
@@ -65,8 +66,8 @@ namespace AGE_Engine3D.Text
                 hFont = Gdi.CreateFont(-Height,
                     Width, AngleOfEscapement,
                     OrientationAngle, FontWieght,
-                    IsItalic, IsStrikeout,
-                    IsUnderline, 0,
+                    IsItalic, IsUnderline,
+                    IsStrikeout, 0,
                     Gdi.OUT_TT_PRECIS,
                     Gdi.CLIP_DEFAULT_PRECIS,
                     Gdi.ANTIALIASED_QUALITY,
@@ -75,11 +76,11 @@ namespace AGE_Engine3D.Text
 
                 // The font must be selected into the DC before the outlines are generated, because
                 // the glyphs are read from the DC's current font.
-                Gdi.SelectObject(hDC, hFont);
+                hOldFont = Gdi.SelectObject(hDC, hFont);
 
                 // Deviation 0 follows the outlines as closely as possible, and the glyphs are
                 // extruded 0.2 units deep.
-                ValuetoReturn = Wgl.wglUseFontOutlinesA(hDC, 0, 255, FontBasePtr, 0.0f, .2f, Wgl.WGL_FONT_POLYGONS, gmf);
+                ValuetoReturn = Wgl.wglUseFontOutlinesA(hDC, 0, 256, FontBasePtr, 0.0f, .2f, Wgl.WGL_FONT_POLYGONS, gmf);
 
                 // CharHeight is the tallest glyph black box among all generated characters.
                 foreach (Gdi.GLYPHMETRICSFLOAT k in gmf)
@@ -98,18 +99,23 @@ namespace AGE_Engine3D.Text
             finally
             {
                 // The lists keep their own geometry, so the GDI font handle is released whether or
-                // not building succeeded.
+                // not building succeeded, after the DC gets its old font back.
                 if (hFont != IntPtr.Zero)
                 {
+                    Gdi.SelectObject(hDC, hOldFont);
                     Gdi.DeleteObject(hFont);
                 }
             }           
             return ValuetoReturn;
         }
 
+        /// <summary>
+        /// Counts as disposing, so a later Dispose does not delete the same list ids again.
+        /// </summary>
         public void KillFont()
         {
             Gl.glDeleteLists(FontBasePtr, 256);
+            disposed = true;
         }
 
         /// <summary>

@@ -214,14 +214,14 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 		// Step 4. Helper Native methods
 
 		/// <summary>
-		/// Returns whether a shift key is down.
+		/// Returns whether the given key is down.
 		/// </summary>
 		/// <param name="key">VK value to test for.</param>
 		/// <returns>True if down, false otherwise.</returns>
 		public static bool IsKeyDown(Keys key)
 		{
 			// The high bit 0x8000 of the result is set while the key is held.
-			return (NativeMethods.GetAsyncKeyState((uint)Keys.ShiftKey) & 0x8000) != 0;
+			return (NativeMethods.GetAsyncKeyState((uint)key) & 0x8000) != 0;
 		}
 	}
 }
