@@ -7,10 +7,6 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 	using System.Security;
 
 
-	// Step 1. Native Structures and Enumerations.
-	// Step 2. Native Imports.
-	// Step 3. LoWord, HiWord, MakeUInt32
-	// Step 4. Helper Native Methods.
 	public class NativeMethods
 	{
 		#region 1. Native Structures and Enumerations.
@@ -126,8 +122,6 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
 		#region 2. Native Imports.
 
-		// Step 2. Native Imports.
-
 		// Time period management.
 		[DllImport("winmm.dll")]
 		[SuppressUnmanagedCodeSecurity]
@@ -186,8 +180,6 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
 		#region 3. LoWord, HiWord, MakeUInt32
 
-		// 3. LoWord, HiWord, MakeUInt32
-
 		public static short LoWord(uint l)
 		{
 			// The cast to short keeps the sign, so 0xFFFF reads as -1, as signed fields such as
@@ -211,7 +203,7 @@ namespace Microsoft.Samples.DirectX.UtilityToolkit
 
 		#endregion
 
-		// Step 4. Helper Native methods
+		// Helper native methods.
 
 		/// <summary>
 		/// Returns whether the given key is down.
