@@ -317,7 +317,7 @@ namespace AGE_Engine3D
                 // font is not handled there.
                 IFont TempFont = ResourceManager.GetFont("Verdana"); ;
 
-                float Width = (float)TempFont.CharHeight;
+                float Width = TempFont.CharHeight;
                 float Height = Width * 1.25f;
 
                 Gl.glMatrixMode(Gl.GL_MODELVIEW);
@@ -325,7 +325,7 @@ namespace AGE_Engine3D
 
                 // Moves the origin to the top edge of the screen, so each printed line steps
                 // downward by Height.
-                Gl.glTranslatef(0, (float)SceneGraph.ScreenHeight, 0);
+                Gl.glTranslatef(0, SceneGraph.ScreenHeight, 0);
 
                 Gl.glColor4f(1.0f, 1.0f, 1.0f, 1.0f);
 
@@ -354,7 +354,7 @@ namespace AGE_Engine3D
 
                 // Frame time is converted from seconds to milliseconds and rounded to one decimal.
                 // The "####" format then prints it as a whole number.
-                double ElapsedTime = System.Math.Round(((double)DXTimer.GetElapsedTime() * 1000), 1);
+                double ElapsedTime = System.Math.Round(DXTimer.GetElapsedTime() * 1000, 1);
 
                 TempFont.glPrint("Elapsed Time (ms)  :" + ElapsedTime.ToString("####"));
             }

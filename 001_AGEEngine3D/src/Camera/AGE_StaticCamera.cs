@@ -147,7 +147,7 @@ namespace AGE_Engine3D.Camera
             if (ScreenWidth <= 0) ScreenWidth = 1;
             // Height and width are clamped to 1 above so a minimized window, or one not sized
             // yet, cannot divide by zero here or by a zero aspect below.
-            ScreenAspect = (float)ScreenWidth / (float)ScreenHeight;
+            ScreenAspect = ScreenWidth / ScreenHeight;
 
 
             // first compute the dimensions of the cube that bounds movement

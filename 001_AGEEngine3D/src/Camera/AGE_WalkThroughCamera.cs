@@ -398,7 +398,7 @@ namespace AGE_Engine3D.Camera
             
             double outX, outY, outZ;
             
-            Glu.gluUnProject((double)ScreenCoord.X, (double)ScreenCoord.Y, (double)ScreenCoord.Z, mymodelMatrix, myprojMatrix, myviewport, out outX, out outY, out outZ);
+            Glu.gluUnProject(ScreenCoord.X, ScreenCoord.Y, ScreenCoord.Z, mymodelMatrix, myprojMatrix, myviewport, out outX, out outY, out outZ);
             
             AGE_Vector3Df myWorldCord = new AGE_Vector3Df((float)outX, (float)outY, (float)outZ);
 

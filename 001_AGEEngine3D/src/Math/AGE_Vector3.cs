@@ -68,7 +68,7 @@ namespace AGE_Engine3D.Math
         /// <returns> The square root of MagSq(). </returns>
         public float Mag()
         {
-            return (float)System.Math.Sqrt((double)MagSq());
+            return (float)System.Math.Sqrt(MagSq());
         }
         /// <returns>  Vector divided by  Mag() </returns>
         public AGE_Vector3Df UnitVector()
@@ -193,7 +193,7 @@ namespace AGE_Engine3D.Math
             // Rotation is in radians and is halved. The result has unit length only if Axis does.
             // Example: pi/2 about (0,0,1) gives Vec (0,0,0.7071) and W 0.7071.
             Vec = Axis * (float)System.Math.Sin((float)(0.5 * Rotation));
-            W = (float)System.Math.Cos((double)(0.5 * Rotation));
+            W = (float)System.Math.Cos(0.5 * Rotation);
         }
         /// <summary>
         /// Conjugate
@@ -224,7 +224,7 @@ namespace AGE_Engine3D.Math
         /// <returns>Magnitude</returns>
         public float Mag()
         {
-            return (float)System.Math.Sqrt((double)MagSq());
+            return (float)System.Math.Sqrt(MagSq());
         }
 
         /// <summary>

@@ -133,7 +133,7 @@ namespace AGE_Engine3D.Text
             {
                 for (int i = 0; i < text.Length; i++)
                 {
-                    length += gmf[(int)text[i]].gmfCellIncX;
+                    length += gmf[text[i]].gmfCellIncX;
                 }
                 if (_Alignment == FontAlign.RIGHT)
                 {
@@ -169,7 +169,7 @@ namespace AGE_Engine3D.Text
 
             for (int i = 0; i < text.Length; i++)
             {
-                length +=  gmf[(int)text[i]].gmfCellIncX;
+                length +=  gmf[text[i]].gmfCellIncX;
             }
             return length;
         }
