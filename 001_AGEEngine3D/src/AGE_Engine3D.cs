@@ -66,11 +66,9 @@ namespace AGE_Engine3D
 
                 // HTotal is loaded as the whole projection matrix and the modelview is set to
                 // identity, so any view transform has to be part of HTotal.
-                AGE_Matrix_44 HTotal = CurrentCamera.HTotal;
-
                 Gl.glMatrixMode(Gl.GL_PROJECTION);
                 Gl.glLoadIdentity();
-                Gl.glLoadMatrixf(HTotal.GetListValues());
+                Gl.glLoadMatrixf(CurrentCamera.HTotal.GetListValues());
 
                 Gl.glMatrixMode(Gl.GL_MODELVIEW);
                 Gl.glLoadIdentity();
@@ -859,62 +857,52 @@ namespace AGE_Engine3D
         }
         public void OnLeftMouseClick(object sender, MouseEventArgs e)
         {
-            Point CurrentPosition = new Point(e.X, e.Y);
-            SimulationApplication.MouseClick(CurrentPosition, MouseButtonPressType.LEFTBUTTON);
+            SimulationApplication.MouseClick(e.Location, MouseButtonPressType.LEFTBUTTON);
 
         }
         public void OnLeftMouseDoubleClick(object sender, MouseEventArgs e)
         {
-            Point CurrentPosition = new Point(e.X, e.Y);
-            SimulationApplication.MouseDoulbeClick(CurrentPosition, MouseButtonPressType.LEFTBUTTON);
+            SimulationApplication.MouseDoulbeClick(e.Location, MouseButtonPressType.LEFTBUTTON);
 
         }
         private void OnRightMouseDown(object sender, MouseEventArgs e)
         {
-            Point CurrentPosition = new Point(e.X, e.Y);
-            SimulationApplication.MouseDown(CurrentPosition, MouseButtonPressType.RIGHTBUTTON);
+            SimulationApplication.MouseDown(e.Location, MouseButtonPressType.RIGHTBUTTON);
 
         }
         private void OnRightMouseUp(object sender, MouseEventArgs e)
         {
-            Point CurrentPosition = new Point(e.X, e.Y);
-            SimulationApplication.MouseUp(CurrentPosition, MouseButtonPressType.RIGHTBUTTON);
+            SimulationApplication.MouseUp(e.Location, MouseButtonPressType.RIGHTBUTTON);
 
         }
         public void OnRightMouseClick(object sender, MouseEventArgs e)
         {
-            Point CurrentPosition = new Point(e.X, e.Y);
-            SimulationApplication.MouseClick(CurrentPosition, MouseButtonPressType.RIGHTBUTTON);
+            SimulationApplication.MouseClick(e.Location, MouseButtonPressType.RIGHTBUTTON);
 
         }
         public void OnRightMouseDoubleClick(object sender, MouseEventArgs e)
         {
-            Point CurrentPosition = new Point(e.X, e.Y);
-            SimulationApplication.MouseDoulbeClick(CurrentPosition, MouseButtonPressType.RIGHTBUTTON);
+            SimulationApplication.MouseDoulbeClick(e.Location, MouseButtonPressType.RIGHTBUTTON);
 
         }
         void OnMiddleMouseDown(object sender, MouseEventArgs e)
         {
-            Point CurrentPosition = new Point(e.X, e.Y);
-            SimulationApplication.MouseDown(CurrentPosition, MouseButtonPressType.MIDDLEBUTTON);
+            SimulationApplication.MouseDown(e.Location, MouseButtonPressType.MIDDLEBUTTON);
 
         }
         void OnMiddleMouseUp(object sender, MouseEventArgs e)
         {
-            Point CurrentPosition = new Point(e.X, e.Y);
-            SimulationApplication.MouseUp(CurrentPosition, MouseButtonPressType.MIDDLEBUTTON);
+            SimulationApplication.MouseUp(e.Location, MouseButtonPressType.MIDDLEBUTTON);
 
         }
         public void OnMiddleMouseClick(object sender, MouseEventArgs e)
         {
-            Point CurrentPosition = new Point(e.X, e.Y);
-            SimulationApplication.MouseClick(CurrentPosition, MouseButtonPressType.MIDDLEBUTTON);
+            SimulationApplication.MouseClick(e.Location, MouseButtonPressType.MIDDLEBUTTON);
 
         }
         public void OnMiddleMouseDoubleClick(object sender, MouseEventArgs e)
         {
-            Point CurrentPosition = new Point(e.X, e.Y);
-            SimulationApplication.MouseDoulbeClick(CurrentPosition, MouseButtonPressType.MIDDLEBUTTON);
+            SimulationApplication.MouseDoulbeClick(e.Location, MouseButtonPressType.MIDDLEBUTTON);
 
         }
         #endregion

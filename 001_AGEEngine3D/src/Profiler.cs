@@ -109,7 +109,7 @@ namespace AGE_Engine3D
             Samples[i].OpenProfiles = 1;
             Samples[i].ProfileInstance = 1;
             Samples[i].Accumulator = 0.0f;
-            Samples[i].StartTime = DXTimer.GetTime(); ;
+            Samples[i].StartTime = DXTimer.GetTime();
             Samples[i].ChildrenSampleTime = 0.0f;
         }
 
@@ -178,7 +178,6 @@ namespace AGE_Engine3D
         private void GetProfileData()
         {
             ProfileText.Clear();
-            List<String> Output = ProfileText;
 
             int i = 0;
 
@@ -188,8 +187,8 @@ namespace AGE_Engine3D
             // percentage. For example, 4 ms of self time in a 20 ms span gives 20.
             double TempTime = 1.0f / ElapsedTime;
 
-            Output.Add("  Ave |  Min |  Max |  # | Profile Name ");
-            Output.Add("---------------------------------------------------------------------");
+            ProfileText.Add("  Ave |  Min |  Max |  # | Profile Name ");
+            ProfileText.Add("---------------------------------------------------------------------");
 
             while ( (i < NUM_PROFILE_SAMPLE) && (Samples[i].IsValid == true) )
             {
@@ -224,7 +223,7 @@ namespace AGE_Engine3D
                 }
 
                 SampleTime += Samples[i].Name;
-                Output.Add(SampleTime);
+                ProfileText.Add(SampleTime);
                 i++;
             }
 
@@ -315,7 +314,7 @@ namespace AGE_Engine3D
             {
                 // TempFont is used after this block without a null check, so a missing "Verdana"
                 // font is not handled there.
-                IFont TempFont = ResourceManager.GetFont("Verdana"); ;
+                IFont TempFont = ResourceManager.GetFont("Verdana");
 
                 float Width = TempFont.CharHeight;
                 float Height = Width * 1.25f;

@@ -60,22 +60,13 @@ namespace AGE_Engine3D
       private static void CleanExistingResouses()
       {
          foreach (IMeshResource MR in MeshResources)
-         {
-            IResource R = MR;
-            R.Dispose();
-         }
+            MR.Dispose();
          MeshResources.Clear();
          foreach (ITextureResource TR in TextureResources)
-         {
-            IResource R = TR;
-            R.Dispose();
-         }
+            TR.Dispose();
          TextureResources.Clear();
          foreach (ISoundResource SR in SoundResources)
-         {
-            IResource R = SR;
-            R.Dispose();
-         }
+            SR.Dispose();
          SoundResources.Clear();
          foreach (IFont Fon in FontResources)
             Fon.Dispose();

@@ -358,8 +358,7 @@ namespace Test2_MatrixTransforms
             AGE_Vector3Df CameraPos = new AGE_Vector3Df(95.7719f, 229.9174f, 5.0f);
             AGE_Vector3Df CameraRef = new AGE_Vector3Df(34.4021f, 218.4397f, 3.0f);
 
-            AGE_Vector3Df ViewDir = CameraRef - CameraPos;
-            ViewDir = ViewDir.UnitVector();
+            AGE_Vector3Df ViewDir = (CameraRef - CameraPos).UnitVector();
 
             //Create the initial camera
             MyCamera = new AGE_WalkThroughCamera("Start Camera",

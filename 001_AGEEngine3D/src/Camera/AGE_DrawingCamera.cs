@@ -256,11 +256,7 @@ namespace AGE_Engine3D.Camera
             ScreenPosition.Y = 1.0f - (2.0f * ScreenCoord.Y) / (ScreenHeight - 1);
             ScreenPosition.Z = ScreenCoord.Z;
 
-            AGE_Matrix_44 InverseMatrix = HTotal.Inverse();
-
-            AGE_Vector3Df WorldPosition = InverseMatrix * ScreenPosition;
-
-            return WorldPosition;
+            return HTotal.Inverse() * ScreenPosition;
         }
 
         public AGE_Vector3Df GetCameraLocation()

@@ -230,8 +230,7 @@ namespace AGE_Engine3D.Camera
 
             Glu.gluUnProject(ScreenCoord.X, ScreenCoord.Y, ScreenCoord.Z, ModelMatrix, ProjMatrix, Viewport, out parthx, out parthy, out parthz);
 
-            AGE_Vector3Df Result = new AGE_Vector3Df((float)parthx, (float)parthy, (float)parthz);
-            return Result;
+            return new AGE_Vector3Df((float)parthx, (float)parthy, (float)parthz);
         }
     }
 }

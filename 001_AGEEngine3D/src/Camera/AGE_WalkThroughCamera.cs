@@ -97,10 +97,9 @@ namespace AGE_Engine3D.Camera
 		    CameraName = Name;
 		    Location = IntialPosition;
             Target = TargetPosition;
-            AGE_Vector3Df uVec = UpVector.UnitVector();
-            Up = uVec;
+            Up = UpVector.UnitVector();
 
-            _HView = AGE_Matrix_44.HView(ref Location,ref Target,ref uVec);
+            _HView = AGE_Matrix_44.HView(ref Location,ref Target,ref Up);
             _HProj = AGE_Matrix_44.Identity();
             }
 		
@@ -400,9 +399,7 @@ namespace AGE_Engine3D.Camera
             
             Glu.gluUnProject(ScreenCoord.X, ScreenCoord.Y, ScreenCoord.Z, mymodelMatrix, myprojMatrix, myviewport, out outX, out outY, out outZ);
             
-            AGE_Vector3Df myWorldCord = new AGE_Vector3Df((float)outX, (float)outY, (float)outZ);
-
-            return myWorldCord;
+            return new AGE_Vector3Df((float)outX, (float)outY, (float)outZ);
         }
 
 

@@ -232,9 +232,8 @@ namespace AGE_Engine3D.Camera
                 ScreenCoord.Z= depth[0];
             double x,y,z;
             Glu.gluUnProject(ScreenCoord.X, ScreenCoord.Y, ScreenCoord.Z, modelviewMatrix, projectionMatrix, viewport, out x,out y, out z);
-                           Vector3Df Result=new Vector3Df((float)x,(float)y, (float)z);
 
-            return Result;
+            return new Vector3Df((float)x,(float)y, (float)z);
         }
         public Vector3Df GetCameraLocation()
         {            

@@ -47,7 +47,7 @@ namespace AGE_Engine3D.HUD
                 // The projection is pushed here and popped after the loop, so the scene's
                 // projection is back in place once the text is drawn.
                 Gl.glPushMatrix();
-                Gl.glLoadMatrixf((ViewMatrix).GetListValues());
+                Gl.glLoadMatrixf(ViewMatrix.GetListValues());
                 Gl.glMatrixMode(Gl.GL_MODELVIEW);
                 Gl.glLoadIdentity(); // Reset The Modelview Matrix
 
@@ -59,8 +59,7 @@ namespace AGE_Engine3D.HUD
                     float charHieght = FontContainer.CharHeight * TextItem.Size;
 
                     // Set the start location for the text
-                    AGE_Vector3Df LocalLoc;
-                    LocalLoc = TextItem.Location;
+                    AGE_Vector3Df LocalLoc = TextItem.Location;
                     // Location is the top-left of the block and the first line sits one character
                     // height below it. With CharHeight 1 and Size 20, Y 100 starts at 120.
                     LocalLoc.Y += charHieght;
@@ -78,8 +77,7 @@ namespace AGE_Engine3D.HUD
                     {
                         // The matrix is rebuilt for every line because LocalLoc.Y moves down by
                         // one character height after each print.
-                        AGE_Matrix_44 LocalMatrikx_44 = AGE_Matrix_44.HWorld(ref LocalLoc, ref LocalSize);
-                        Gl.glLoadMatrixf((LocalMatrikx_44).GetListValues());
+                        Gl.glLoadMatrixf(AGE_Matrix_44.HWorld(ref LocalLoc, ref LocalSize).GetListValues());
                         FontContainer.glPrint(TextPrint);
                         LocalLoc.Y += charHieght;
                     }

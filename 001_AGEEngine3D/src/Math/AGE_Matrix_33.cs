@@ -148,15 +148,13 @@ namespace AGE_Engine3D.Math
 		}
 		public override string ToString()
 		{
-			string disp = "";
 			System.Text.StringBuilder str = new System.Text.StringBuilder();
 			for(int i =0;i<3;i++)
 			{
 				// Each line prints row i, reading across the three columns.
 				str.AppendFormat("\n| {0} {1} {2}|",col[0][i],col[1][i],col[2][i]);
 			}
-			disp = str.ToString();
-			return disp;
+			return str.ToString();
 		}
 		
 		//-------------------matrix mathematical operations---------------------

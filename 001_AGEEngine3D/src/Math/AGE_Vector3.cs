@@ -76,8 +76,7 @@ namespace AGE_Engine3D.Math
             // A zero vector gives 1/0 = infinity, and every component becomes NaN. Example:
             // (3,4,0) has Mag 5, so the inverse is 0.2 and the result is (0.6,0.8,0).
             float inverselength = 1/Mag();
-            AGE_Vector3Df result = this * inverselength;
-            return result;
+            return this * inverselength;
         }
 
         #endregion
@@ -204,8 +203,7 @@ namespace AGE_Engine3D.Math
         {
             // This returns a new instance and leaves this one unchanged. For a unit quaternion the
             // conjugate is the inverse rotation.
-            AGE_Quaternion Result = new AGE_Quaternion((Vec * -1), W);
-            return Result;
+            return new AGE_Quaternion(Vec * -1, W);
         }
 
         /// <summary>
@@ -214,8 +212,7 @@ namespace AGE_Engine3D.Math
         /// <returns>Magnitude square</returns>
         public float MagSq()
         {
-            float Msq = (W * W + Vec.MagSq());
-            return Msq;
+            return W * W + Vec.MagSq();
         }
 
         /// <summary>

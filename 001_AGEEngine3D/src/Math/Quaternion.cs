@@ -52,14 +52,12 @@ namespace AGE_Engine3D.Math
 
         public Quaternion Conjugate()
         {
-            Quaternion Res = new Quaternion(Vec * -1, this.W);
-            return Res;
+            return new Quaternion(Vec * -1, this.W);
         }
 
         public float MagSq()
         {
-            float F = W * W + this.Vec.MagSq();
-            return F;
+            return W * W + this.Vec.MagSq();
         }
 
         public float Mag()

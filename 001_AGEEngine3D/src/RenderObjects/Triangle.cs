@@ -23,10 +23,9 @@ namespace AGE_Engine3D.RenderObjects
                   Gl.glTexCoord2fv(Vert.TextureCoor.ToArray2f());
                if (Vert.IsNormal)
                   Gl.glNormal3fv(Vert.Normal.ToArray3f());
-               AGE_Vector3Df Pos = Vert.Position;
                // glVertex3fv must come last, because it emits the vertex using the attributes set
                // before it.
-               Gl.glVertex3fv(Pos.ToArray3f());
+               Gl.glVertex3fv(Vert.Position.ToArray3f());
             }
          }
          Gl.glEnd();

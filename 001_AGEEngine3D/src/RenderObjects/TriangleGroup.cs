@@ -37,10 +37,9 @@ namespace AGE_Engine3D.RenderObjects
 				if(v.IsNormal)
 					Gl.glNormal3fv(v.Normal.ToArray3f());
 				
-				var Pos = v.Position;
 				// Attributes are set before this call because glVertex emits the vertex with the
 				// current values.
-				Gl.glVertex3fv(Pos.ToArray3f());
+				Gl.glVertex3fv(v.Position.ToArray3f());
 			}
 			Gl.glEnd();
 		}
