@@ -331,7 +331,7 @@ namespace AGE_Engine3D.Camera
             ScreenAspect = ScreenWidth / ScreenHeight;
             WorldCubeWidth = RightPlane - LeftPlane;
             WorldCubeHieght = TopPlane - BottomPlane;
-            float ScreenWorldRatio = WorldCubeWidth / WorldCubeHieght;
+            float WorldAspect = WorldCubeWidth / WorldCubeHieght;
 
             float ModelCenterX = WorldCubeWidth / 2 + LeftPlane;
             float ModelCenterY = WorldCubeHieght / 2 + BottomPlane;
@@ -339,7 +339,7 @@ namespace AGE_Engine3D.Camera
             float NewWorldWidth = RightPlane - LeftPlane;
             float NewWorldHieght = TopPlane - BottomPlane;
 
-            if (ScreenAspect > ScreenWorldRatio)
+            if (ScreenAspect > WorldAspect)
             {
                 NewWorldWidth = WorldCubeHieght * ScreenAspect;
             }
@@ -348,20 +348,20 @@ namespace AGE_Engine3D.Camera
                 NewWorldHieght = WorldCubeWidth / ScreenAspect;
             }
 
-            ScreenWorldRatio = NewWorldWidth / NewWorldHieght;
+            WorldAspect = NewWorldWidth / NewWorldHieght;
 
             float NewLeftPlane = ModelCenterX - NewWorldWidth / 2;
             float NewRightPlane = ModelCenterX + NewWorldWidth / 2;
-            float NewTopPlane = ModelCenterY - NewWorldHieght / 2;
-            float NewBottomPlane = ModelCenterY + NewWorldHieght / 2;
+            float NewBottomPlane = ModelCenterY - NewWorldHieght / 2;
+            float NewTopPlane = ModelCenterY + NewWorldHieght / 2;
 
             if (IsOrtho)
             {
-                _HProj = AGE_Matrix_44.HOrtho(NewLeftPlane, NewRightPlane, NewBottomPlane, NewTopPlane, NearPlane, FarPlane);
+                _HProj = AGE_Matrix_44.HOrtho(NewLeftPlane, NewRightPlane, NewTopPlane, NewBottomPlane, NearPlane, FarPlane);
             }
             else
             {
-                _HProj = AGE_Matrix_44.HProjGL(NewLeftPlane, NewRightPlane, NewBottomPlane, NewTopPlane, NearPlane, FarPlane);
+                _HProj = AGE_Matrix_44.HProjGL(NewLeftPlane, NewRightPlane, NewTopPlane, NewBottomPlane, NearPlane, FarPlane);
             }
 
             Is_HTotal_Calced = false;
