@@ -185,7 +185,7 @@ namespace AGE_Engine3D
             ElapsedTime = EndProfile - StartProfile;
             // Reciprocal of the whole profiled span, so self time times this times 100 gives a
             // percentage. For example, 4 ms of self time in a 20 ms span gives 20.
-            double TempTime = 1.0f / ElapsedTime;
+            double InvElapsedTime = 1.0f / ElapsedTime;
 
             ProfileText.Add("  Ave |  Min |  Max |  # | Profile Name ");
             ProfileText.Add("---------------------------------------------------------------------");
@@ -205,8 +205,8 @@ namespace AGE_Engine3D
 
                 // Self time only: the time spent in direct children is taken out of this sample's
                 // own total.
-                double Temp = Samples[i].Accumulator - Samples[i].ChildrenSampleTime;
-                double Percentage = Temp * TempTime * 100.0f;
+                double SelfTime = Samples[i].Accumulator - Samples[i].ChildrenSampleTime;
+                double Percentage = SelfTime * InvElapsedTime * 100.0f;
                 StoreProfileInHistory(Samples[i].Name, Percentage);
                 double CurrAve=0, CurrMin=0, CurrMax=0;
                 GetProFileFromHistory(Samples[i].Name, out CurrAve, out CurrMin, out CurrMax);

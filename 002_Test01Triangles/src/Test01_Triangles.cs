@@ -132,18 +132,18 @@ namespace Test01_Triangles
 		{
 			dTime = (float) DXTimer.GetElapsedTime() ;
 			int i = 0;
-			float NegOne;
+			float Sign;
 			foreach (SpatialBaseContainer T in SceneActors)
 			{
 				
 				// Pow(-1, i) gives +1 for even indices and -1 for odd ones, so neighbouring actors
 				// spin in opposite directions.
-				NegOne = (float) System.Math.Pow(-1.0f, i);
+				Sign = (float) System.Math.Pow(-1.0f, i);
 				// Theta is the elapsed frame time scaled by dtheta, so each actor's rotation rate
 				// grows with its index and alternates sign. With dtheta = 2PI/10 and a frame time
 				// of 0.016 s, index 0 gets about +0.010 rad, index 1 about -0.020 and index 2
 				// about +0.030.
-				Theta[i] = NegOne * ( i+1) * dtheta * dTime;
+				Theta[i] = Sign * ( i+1) * dtheta * dTime;
 
                 while (Theta[i]  > _2PI ) Theta[i] -= _2PI;
                 while (Theta[i]  < -_2PI) Theta[i] += _2PI;

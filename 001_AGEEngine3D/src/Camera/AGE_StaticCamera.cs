@@ -224,13 +224,13 @@ namespace AGE_Engine3D.Camera
             // the buffer's clear value.
             Gl.glReadPixels((int)ScreenCoord.X, (int)ScreenCoord.Y, 1, 1, Gl.GL_DEPTH_COMPONENT, Gl.GL_FLOAT, depth);
             ScreenCoord.Z = depth[0];
-            double parthx;
-            double parthy;
-            double parthz;
+            double WorldX;
+            double WorldY;
+            double WorldZ;
 
-            Glu.gluUnProject(ScreenCoord.X, ScreenCoord.Y, ScreenCoord.Z, ModelMatrix, ProjMatrix, Viewport, out parthx, out parthy, out parthz);
+            Glu.gluUnProject(ScreenCoord.X, ScreenCoord.Y, ScreenCoord.Z, ModelMatrix, ProjMatrix, Viewport, out WorldX, out WorldY, out WorldZ);
 
-            return new AGE_Vector3Df((float)parthx, (float)parthy, (float)parthz);
+            return new AGE_Vector3Df((float)WorldX, (float)WorldY, (float)WorldZ);
         }
     }
 }

@@ -174,7 +174,7 @@ namespace AGE_Engine3D.Camera
             float WorldXCenter = WorldCubeWidth / 2 + LeftPlane;
             float WorldYCenter = WorldCubeHieght / 2 + BottomPlane;
             float PlaneWdith = RightPlane - LeftPlane;
-            float PlaneHest = TopPlane - BottomPlane;
+            float PlaneHeight = TopPlane - BottomPlane;
 
             // The world rectangle grows along one axis so its aspect matches the screen, and it is
             // never cropped. For example, a 640x480 world on an 800x400 screen has aspect 2
@@ -187,14 +187,14 @@ namespace AGE_Engine3D.Camera
             }
             else
             {
-                PlaneHest = WorldCubeWidth / ScreenAspect;
+                PlaneHeight = WorldCubeWidth / ScreenAspect;
             }
 
-            AspectWorldArea = PlaneWdith / PlaneHest;
+            AspectWorldArea = PlaneWdith / PlaneHeight;
             float PlaneLeft = WorldXCenter - PlaneWdith / 2f;
             float PlaneRight = WorldXCenter + PlaneWdith / 2f;
-            float PlaneBottom = WorldYCenter - PlaneHest / 2f;
-            float PlaneTop = WorldYCenter + PlaneHest / 2f;
+            float PlaneBottom = WorldYCenter - PlaneHeight / 2f;
+            float PlaneTop = WorldYCenter + PlaneHeight / 2f;
 
             if (IsOrtho)
             {

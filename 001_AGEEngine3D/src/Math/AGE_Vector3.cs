@@ -261,7 +261,7 @@ namespace AGE_Engine3D.Math
             // The formulas below assume unit length, so normalization must come first.
             Normalize();
             AGE_Matrix_44 Result = AGE_Matrix_44.Zero();
-            float X = Vec.X * Vec.X;
+            float Xx = Vec.X * Vec.X;
             float Xy = Vec.X * Vec.Y;
             float Xz = Vec.X * Vec.Z;
             float Xw = Vec.X * W;
@@ -278,12 +278,12 @@ namespace AGE_Engine3D.Math
 	        Result.col[2][0] =        2.0f * ( Xz + Yw );
 
 	        Result.col[0][1] =        2.0f * ( Xy + Zw ); 
-	        Result.col[1][1] = 1.0f - 2.0f * ( X + Zz );  
+	        Result.col[1][1] = 1.0f - 2.0f * ( Xx + Zz );  
 	        Result.col[2][1] =        2.0f * ( Yz - Xw );
 
 	        Result.col[0][2] =        2.0f * ( Xz - Yw );
 	        Result.col[1][2] =        2.0f * ( Yz + Xw );
-	        Result.col[2][2] = 1.0f - 2.0f * ( X + Yy );
+	        Result.col[2][2] = 1.0f - 2.0f * ( Xx + Yy );
 	        // Zero() leaves the translation column and bottom row at 0, so only [3][3] needs
 	        // setting.
 	        Result.col[3][3] =               1.0f;

@@ -72,12 +72,12 @@ namespace AGE_Engine3D.RenderObjects
                         
             result = new FaceIndices();
 
-            char[] c1 = new char[1] { ' ' };
-            char[] c2 = new char[1] { '/' };
+            char[] SpaceSeparator = new char[1] { ' ' };
+            char[] SlashSeparator = new char[1] { '/' };
 
             // Empty entries are dropped so repeated spaces between tokens do not shift the
             // indices.
-            string[] stringArray = CurrLine.Split(c1, StringSplitOptions.RemoveEmptyEntries);
+            string[] stringArray = CurrLine.Split(SpaceSeparator, StringSplitOptions.RemoveEmptyEntries);
             try
             {
                 // Only the first three vertices are read; a face with more vertices is cut down to
@@ -88,9 +88,9 @@ namespace AGE_Engine3D.RenderObjects
 
                     // Splitting on '/' keeps empty entries, so "1//3" yields three parts and its
                     // empty middle slot means no texture index.
-                    string[] sub1 = stringArray[1].Split(c2);
-                    string[] sub2 = stringArray[2].Split(c2);
-                    string[] sub3 = stringArray[3].Split(c2);
+                    string[] sub1 = stringArray[1].Split(SlashSeparator);
+                    string[] sub2 = stringArray[2].Split(SlashSeparator);
+                    string[] sub3 = stringArray[3].Split(SlashSeparator);
 
                     // The element counts of the first vertex decide which index arrays are filled;
                     // if the second or third vertex has fewer parts, an IndexOutOfRangeException

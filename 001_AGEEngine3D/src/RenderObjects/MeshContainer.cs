@@ -118,7 +118,7 @@ namespace AGE_Engine3D.RenderObjects
         public static MeshContainer LoadObjFile(String FilePath)
         {
             MeshContainer Ret = null;
-            List<String> LinePairs = new List<String>();
+            List<String> FileLines = new List<String>();
 
             // Read errors are only printed. The line list then stays empty and the method returns
             // null.
@@ -131,7 +131,7 @@ namespace AGE_Engine3D.RenderObjects
 
                     while ((currLine = reader.ReadLine()) != null)
                     {
-                        LinePairs.Add(currLine);
+                        FileLines.Add(currLine);
                     }
 
                     reader.Close();
@@ -145,7 +145,7 @@ namespace AGE_Engine3D.RenderObjects
 
             try
             {
-                if (LinePairs.Count > 0)
+                if (FileLines.Count > 0)
                 {
                     Ret = new MeshContainer();
 
@@ -156,7 +156,7 @@ namespace AGE_Engine3D.RenderObjects
 
                     char[] Spliter = { ' ' };
 
-                    foreach (String temp in LinePairs)
+                    foreach (String temp in FileLines)
                     {
                         if (temp.Length == 0)
                             continue;
@@ -301,21 +301,21 @@ namespace AGE_Engine3D.RenderObjects
                                             // Only materials whose names are not already present
                                             // are added, so the first definition of a name wins
                                             // across libraries.
-                                            bool Found = false;
+                                            bool IsNew = false;
                                             foreach (Material temp2 in Materials)
                                             {
-                                                Found = true;
+                                                IsNew = true;
 
                                                 for (int i = 0; i < Ret.Materials.Count; i++)
                                                 {
                                                     if (Ret.Materials[i].Name == temp2.Name)
                                                     {
-                                                        Found = false;
+                                                        IsNew = false;
                                                         break;
                                                     }
                                                 }
 
-                                                if (Found)
+                                                if (IsNew)
                                                     Ret.Materials.Add(temp2);
                                                 
                                             }
@@ -346,23 +346,23 @@ namespace AGE_Engine3D.RenderObjects
             return Ret;
         }
 
-        private static List<Material> ParseMaterialLibrary(String FileName, String FilePath)
+        private static List<Material> ParseMaterialLibrary(String FileName, String FolderPath)
         {
             List<Material> Ret = null;
 
-            List<String> LinePairs = new List<String>();
+            List<String> FileLines = new List<String>();
 
             try
             {
 
                 // The path is joined with a backslash, which assumes Windows path separators.
-                using (StreamReader reader = File.OpenText(FilePath + @"\" + FileName))
+                using (StreamReader reader = File.OpenText(FolderPath + @"\" + FileName))
                 {
                     String currLine = "";
 
                     while ((currLine = reader.ReadLine()) != null)
                     {
-                        LinePairs.Add(currLine);
+                        FileLines.Add(currLine);
                     }
 
                     reader.Close();
@@ -375,7 +375,7 @@ namespace AGE_Engine3D.RenderObjects
 
             try
             {
-                if (LinePairs.Count > 0)
+                if (FileLines.Count > 0)
                 {
                     Ret = new List<Material>();
 
@@ -383,7 +383,7 @@ namespace AGE_Engine3D.RenderObjects
 
                     char[] Spliter = { ' ' };
 
-                    foreach (String temp in LinePairs)
+                    foreach (String temp in FileLines)
                     {
                         if (temp.Length == 0)
                             continue;
