@@ -74,7 +74,7 @@ namespace AGE_Engine3D
       }
       /// <summary>
       ///Loads a Mesh file into the reference resource Manager. 
-      ///As of this verison the loader supports Wavefont Obj
+      ///As of this verison the loader supports Wavefront Obj
       ///Later versions will Support All type files.
       /// </summary>
       /// <param name="FileName"></param>

@@ -119,8 +119,6 @@ namespace Test2_MatrixTransforms
                 case SimulationState.SHOW_ORTHO:
                     MyCurrentCaption = "This is a Orthogonal Projection. The sides of the Table are parallel. [Press Spacebar to Continue]";
 
-                    // Both operands are divided as given; if ScreenWidth and ScreenHeight are
-                    // integers, 792/566 gives 1 rather than about 1.4.
                     MyCamera.OrthoProject(9.0f, SceneGraph.ScreenWidth / SceneGraph.ScreenHeight, 1.0f, 62.4338f);
                     break;
                 case SimulationState.SHOW_PERSPECTIVE:
